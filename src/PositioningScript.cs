@@ -319,9 +319,7 @@ public class PositioningScript : MonoBehaviour {
                 SpriteRenderer feedbackSprRenderer = oneFeedback2.GetComponent<SpriteRenderer>();
                 x = -ObjectDimensions.x * feedbackColumnNum / 2
                     + j * ObjectDimensions.x + ObjectDimensions.x / 2;
-                // Uses ObjectDimensions.x for the top edge, so the grid is centred only when the
-                // objects are square.
-                y = +ObjectDimensions.x * feedbackColumnNum / 2
+                y = +ObjectDimensions.y * feedbackColumnNum / 2
                     - i * ObjectDimensions.y - ObjectDimensions.y / 2;
                 Debug.Log(ObjectDimensions.x);
                 feedbac.localPosition = new Vector3(x * canvasScale, y * canvasScale, 0);

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// On the pictures of the bar and on the pieces placed in slots: a tap selects the picture, or a
+/// piece in a slot of the current move, for the next tap on an empty slot.
+/// </summary>
+public class PlaceableBehaviour : MonoBehaviour {
+
+    public PositioningScript positioningScript;
+
+    private void OnMouseDown() {
+        Transform slot = base.gameObject.transform.parent;
+        if (slot == null) {
+            DefaultSettingsLoader.GameAttemptClipboard.clearClipboard();
+            DefaultSettingsLoader.GameAttemptClipboard.SelectedPlaceable = base.gameObject;
+        }
+        else if (this.positioningScript.slotBelongsToCurrentMove(slot)) {
+            DefaultSettingsLoader.GameAttemptClipboard.clearClipboard();
+            DefaultSettingsLoader.GameAttemptClipboard.SelectedPlaced = base.gameObject;
+        }
+    }
+}

@@ -15,7 +15,6 @@ public class PlaceableBehaviour : MonoBehaviour {
             DefaultSettingsLoader.GameAttemptClipboard.SelectedPlaceable = base.gameObject;
         }
         else if (this.positioningScript.slotBelongsToCurrentMove(slot)) {
-            DefaultSettingsLoader.GameAttemptClipboard.clearClipboard();
             DefaultSettingsLoader.GameAttemptClipboard.SelectedPlaced = base.gameObject;
         }
     }

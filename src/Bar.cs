@@ -11,7 +11,8 @@ public class Bar {
     public float barHeight;
 
     public Bar(GameObject obj, int num, float availableWidth, float scale) {
-        Vector3 size = obj.GetComponent<SpriteRenderer>().bounds.size;
+        // From the sprite and the scale, as a renderer's bounds are empty while its object is inactive.
+        Vector3 size = Vector3.Scale(obj.GetComponent<SpriteRenderer>().sprite.bounds.size, obj.transform.lossyScale);
         int objectsInRow = Math.Max(1, (int)(availableWidth / size.x));
         int rest = num % objectsInRow;
 

@@ -74,7 +74,6 @@ public class PositioningScript : MonoBehaviour {
         GameController.SetCode();
         this.slot.SetActive(false);
         this.placed.SetActive(false);
-        this.feedbackBackground.SetActive(false);
         this.feedbackObject.SetActive(false);
         this.settings = DBAdapter.SettingsDataDAOcustom.get();
         this.currentMoveSlots = new List<Transform>();
@@ -87,6 +86,8 @@ public class PositioningScript : MonoBehaviour {
         // The slot row leaves room on its right for one feedback square, so slots and feedback
         // share the width of the screen.
         float availableWidthForSlots = PositioningScript.getWorldDimensions().x - feedbackSr.bounds.size.x;
+        // Deactivated only now, as an inactive renderer's bounds are empty.
+        this.feedbackBackground.SetActive(false);
 
         this.slotBarInfo = new Bar(this.slot, settings.ChosenSlotsNum, availableWidthForSlots, canvasScale);
         this.placeablesBarInfo = new Bar(this.placeable, settings.ChosenPlaceableObjectsNum, PositioningScript.getWorldDimensions().x, 1.0f);

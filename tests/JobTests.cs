@@ -54,6 +54,11 @@ public class JobTests : FreshGame {
         Assert.Equal(1370, Active("content").Single().GetComponent<RectTransform>().sizeDelta.y, 0.01);
         Assert.True(Active("topBackground").Single().transform.localScale.y > 0);
         Assert.Equal("Score: 1000", TextOf("score"));
+
+        // the row leaves room for the feedback, so the ninth of nine slots starts a second row
+        ChangeSettings(s => s.ChosenSlotsNum = 9);
+        Host.LoadScene("PlayScene");
+        Assert.Equal(2, CurrentSlots().Select(s => s.transform.localPosition.y).Distinct().Count());
     }
 
     [Fact]

@@ -233,8 +233,9 @@ namespace UnityEngine {
         public Sprite sprite;
         public Color color = Color.white;
 
+        /// <summary>As Unity's, empty while the object is inactive.</summary>
         public Bounds bounds {
-            get { return new Bounds(this.transform.position, Vector3.Scale(this.sprite.bounds.size, this.transform.lossyScale)); }
+            get { return this.gameObject.activeInHierarchy ? new Bounds(this.transform.position, Vector3.Scale(this.sprite.bounds.size, this.transform.lossyScale)) : new Bounds(); }
         }
     }
 }

@@ -9,13 +9,13 @@ public class PlaceableBehaviour : MonoBehaviour {
     public PositioningScript positioningScript;
 
     private void OnMouseDown() {
-        Transform slot = base.gameObject.transform.parent;
+        Transform slot = this.gameObject.transform.parent;
         if (slot == null) {
             DefaultSettingsLoader.GameAttemptClipboard.clearClipboard();
-            DefaultSettingsLoader.GameAttemptClipboard.SelectedPlaceable = base.gameObject;
+            DefaultSettingsLoader.GameAttemptClipboard.SelectedPlaceable = this.gameObject;
         }
         else if (this.positioningScript.slotBelongsToCurrentMove(slot)) {
-            DefaultSettingsLoader.GameAttemptClipboard.SelectedPlaced = base.gameObject;
+            DefaultSettingsLoader.GameAttemptClipboard.SelectedPlaced = this.gameObject;
         }
     }
 }

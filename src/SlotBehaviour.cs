@@ -50,7 +50,7 @@ public class SlotBehaviour : MonoBehaviour {
     private void OnMouseDown() {
         Debug.Log("klik na slot");
         // A slot holds at most one piece, and only slots from the current move accept input.
-        if (base.gameObject.transform.childCount > 0 || !positioningScript.slotBelongsToCurrentMove(base.gameObject.transform) ) {
+        if (this.gameObject.transform.childCount > 0 || !positioningScript.slotBelongsToCurrentMove(this.gameObject.transform) ) {
             // if user clicks on the slot that is full, or he is clicking on the forbidden slot, return
             return;
         }

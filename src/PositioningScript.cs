@@ -136,16 +136,14 @@ public class PositioningScript : MonoBehaviour {
 
         Vector2 worldSize = PositioningScript.getWorldDimensions();
        
-        // Despite the names, this is the bottom edge raised by southOffset, and the next line is
-        // the top edge lowered by northOffset.
-        Vector2 topLeftCorner = -worldSize / 2 + new Vector2(0, this.southOffset);
-        Vector2 bottomRightCorner = worldSize / 2 - new Vector2(0, this.northOffset);
+        Vector2 bottomLeftCorner = -worldSize / 2 + new Vector2(0, this.southOffset);
+        Vector2 topRightCorner = worldSize / 2 - new Vector2(0, this.northOffset);
 
         // Midpoint between the top of the scroll area and the top of the screen, so the top
         // background fills exactly the north offset band.
-        float topBgVertical = (bottomRightCorner.y + (worldSize.y / 2)) / 2.0f;
+        float topBgVertical = (topRightCorner.y + (worldSize.y / 2)) / 2.0f;
 
-        float botBgVertical = (topLeftCorner.y - (worldSize.y / 2)) / 2.0f;
+        float botBgVertical = (bottomLeftCorner.y - (worldSize.y / 2)) / 2.0f;
 
         // Scale is the target size divided by the sprite's native size. A zero offset gives a zero
         // scale and hides the background.
@@ -179,12 +177,12 @@ public class PositioningScript : MonoBehaviour {
     private void positionScrollView() {
         Vector2 worldSize = PositioningScript.getWorldDimensions();
         
-        // update coordinates of left up corner and down right corner
-        Vector2 topLeftCorner = -worldSize / 2 + new Vector2(0, this.southOffset);
-        Vector2 bottomRightCorner = worldSize / 2 - new Vector2(0, this.northOffset);
+        // update coordinates of left down corner and up right corner
+        Vector2 bottomLeftCorner = -worldSize / 2 + new Vector2(0, this.southOffset);
+        Vector2 topRightCorner = worldSize / 2 - new Vector2(0, this.northOffset);
 
-        float scrollViewVerticalPosition = (bottomRightCorner.y + topLeftCorner.y) / 2.0f;
-        float scrollViewHeight = Math.Abs(bottomRightCorner.y - topLeftCorner.y);
+        float scrollViewVerticalPosition = (topRightCorner.y + bottomLeftCorner.y) / 2.0f;
+        float scrollViewHeight = Math.Abs(topRightCorner.y - bottomLeftCorner.y);
         float scrollViewWidth = worldSize.x;
         scrollView.transform.position = new Vector3(0.0f, scrollViewVerticalPosition);
         RectTransform rtScroll = this.scrollView.transform.GetComponent<RectTransform>();

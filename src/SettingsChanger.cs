@@ -32,15 +32,14 @@ public class SettingsChanger : MonoBehaviour {
         refreshNumberFields(settings);
         this.RefreshSpriteSet(settings);
 
-        combinationsDictionary = new Dictionary<MyTuple, long>();
         // Counts are precomputed for 3 to 12 pieces and 3 to 12 slots, with and without
         // duplicates.
         combinationsDictionary = computeNumberOfCombinations();
         MyTuple tuple = new MyTuple(settings.ChosenPlaceableObjectsNum, settings.ChosenSlotsNum, this.duplicatesToggle.isOn);
-        long a;
-        // A missing key leaves a at 0, so 0 is shown.
-        combinationsDictionary.TryGetValue(tuple, out a);
-        this.myTextBox.text = Convert.ToString(a);
+        long combinationsNum;
+        // A missing key leaves combinationsNum at 0, so 0 is shown.
+        combinationsDictionary.TryGetValue(tuple, out combinationsNum);
+        this.myTextBox.text = Convert.ToString(combinationsNum);
 
         AddOnClickListener ( colorsBackButton, "cb" ); 
         AddOnClickListener ( colorsForwardButton, "cf" );
@@ -60,9 +59,8 @@ public class SettingsChanger : MonoBehaviour {
         for (int i = 3; i <= 12; i++) {
             for (int j = 3; j <= 12; j++) {
                 MyTuple tuple = new MyTuple(i, j, true);
-                double a= Math.Pow(tuple.x, tuple.y);
                 // With duplicates the count is x^y. 12^12 is about 8.9e12, which fits in a long.
-                combinations = Convert.ToInt64( a );
+                combinations = Convert.ToInt64(Math.Pow(tuple.x, tuple.y));
                 dictionary.Add(tuple, combinations);
 
                 combinations = 1;
@@ -84,9 +82,9 @@ public class SettingsChanger : MonoBehaviour {
     private void adjustTextBox() {
         Settings settings = DBAdapter.SettingsDataDAOcustom.get();
         MyTuple tuple = new MyTuple(settings.ChosenPlaceableObjectsNum, settings.ChosenSlotsNum, this.duplicatesToggle.isOn);
-        long a;
-        combinationsDictionary.TryGetValue(tuple, out a);
-        this.myTextBox.text = Convert.ToString(a);
+        long combinationsNum;
+        combinationsDictionary.TryGetValue(tuple, out combinationsNum);
+        this.myTextBox.text = Convert.ToString(combinationsNum);
     }
 
     private void clicked(string name) {

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules and branches that the jobs rest on.</summary>
+/// <summary>The rules and branches that the scenes rest on.</summary>
 public class RuleTests : FreshGame {
 
     [Fact]

@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test for each job of the game, played through the example's scenes.</summary>
-public class JobTests : FreshGame {
+/// <summary>One test for each thing the game does, played through the example's scenes.</summary>
+public class SceneTests : FreshGame {
 
     [Fact]
     public void MainMenuSavesDefaultsOnTheFirstLaunchOnlyAndLoadsTheChosenSet() {

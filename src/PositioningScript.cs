@@ -314,14 +314,14 @@ public class PositioningScript : MonoBehaviour {
                 this.lastFeedbackObjects.Add(oneFeedback2);
                 oneFeedback2.transform.SetParent(feedbackBackgroundTransform, false);
 
-                Transform feedbac = oneFeedback2.GetComponent<Transform>();
+                Transform feedbackTransform = oneFeedback2.GetComponent<Transform>();
                 SpriteRenderer feedbackSprRenderer = oneFeedback2.GetComponent<SpriteRenderer>();
                 x = -ObjectDimensions.x * feedbackColumnNum / 2
                     + j * ObjectDimensions.x + ObjectDimensions.x / 2;
                 y = +ObjectDimensions.y * feedbackColumnNum / 2
                     - i * ObjectDimensions.y - ObjectDimensions.y / 2;
                 Debug.Log(ObjectDimensions.x);
-                feedbac.localPosition = new Vector3(x * canvasScale, y * canvasScale, 0);
+                feedbackTransform.localPosition = new Vector3(x * canvasScale, y * canvasScale, 0);
                 // Feedback pieces are added to currentMoveSlots until the next positionNewSlots
                 // clears the list.
                 this.currentMoveSlots.Add(oneFeedback2.transform);
